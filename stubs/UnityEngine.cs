@@ -155,17 +155,14 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			frame++;
-			foreach (MonoBehaviour behaviour in Active())
+			foreach (MonoBehaviour behaviour in Active().Where(b => b.gameObject.activeSelf))
 			{
-				if (behaviour.gameObject.activeSelf && !behaviour.started)
+				if (!behaviour.started)
 				{
 					behaviour.started = true;
 					Call(behaviour, "Start");
 				}
-				if (behaviour.gameObject.activeSelf)
-				{
-					Call(behaviour, "Update");
-				}
+				Call(behaviour, "Update");
 			}
 			foreach (Routine routine in routines.ToArray())
 			{
