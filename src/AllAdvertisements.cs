@@ -109,7 +109,12 @@ public class AllAdvertisements : MonoBehaviour
             adMob_Insterstitial_1.Show();
             return true;
         }
-        else return false;
+        else
+        {
+            DestroyAdmobInterstitial_1();
+            RequestAdmobInterstitial_1();
+            return false;
+        }
     }
     void DestroyAdmobInterstitial_1()
     {

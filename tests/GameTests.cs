@@ -93,6 +93,14 @@ public class GameTests
 		Assert.Equal(new[] { "ironSource interstitial sample-ironsource-key shown", "AppLovin interstitial 1 shown" }, ShowTwice(entrance, "FacebookInterstitialID_1=", "AdMobInterstitialID_1="));
 		Assert.Equal(new[] { "AppLovin interstitial 1 shown" }, ShowTwice(entrance, "FacebookInterstitialID_1=", "AdMobInterstitialID_1=", "IronSourceAppKey="));
 		Assert.Equal(2, Count("Iron Source I got InterstitialAdLoadFailedEvent, code: 510"));
+
+		// AdMob's first load fails; the show that finds nothing ready starts a new one.
+		Action<AllAdvertisements> admobBack = ads =>
+		{
+			ads.AdMobInterstitialID_1 = "sample-admob-interstitial";
+			ads.ShowEntranceAds();
+		};
+		Assert.Equal(new[] { "AdMob interstitial sample-admob-interstitial shown" }, ShowTwice(admobBack, "FacebookInterstitialID_1=", "AdMobInterstitialID_1=", "IronSourceAppKey="));
 	}
 
 	[Fact]
