@@ -95,7 +95,7 @@ public class AllAdvertisements : MonoBehaviour
     void RequestAdmobInterstitial_1()
     {
 
-        adMob_Insterstitial_1 = new GoogleMobileAds.Api.InterstitialAd(AdMobInterstitialID_1); ;
+        adMob_Insterstitial_1 = new GoogleMobileAds.Api.InterstitialAd(AdMobInterstitialID_1);
         AdRequest request_AdMob_Interstitial_1 = new AdRequest.Builder().Build();
         adMob_Insterstitial_1.LoadAd(request_AdMob_Interstitial_1);
 
