@@ -85,7 +85,7 @@ public class AllAdvertisements : MonoBehaviour
                 }
             }
         }
-        catch (Exception e)
+        catch (Exception)
         {
             
         }
